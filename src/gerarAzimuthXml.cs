@@ -747,7 +747,7 @@ namespace plugins
 		    {
 			    return "(" + d.Substring(1, 2) + ")" + buf.Substring(3, 4) + "-" + buf.Substring(7, 4);
 		    }
-		    return "(" + buf.Substring(0, 2) + ")" + buf.Substring(2, 4) + "-" + buf.Substring(7, 4);
+		    return "(" + buf.Substring(0, 2) + ")" + buf.Substring(2, 5) + "-" + buf.Substring(7, 4);
 	    }
 
 	    public static String EditaCompetencia(String buf)
