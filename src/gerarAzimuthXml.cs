@@ -845,9 +845,10 @@ namespace plugins
                 {
                     arquivo += ".xml";
                 }
-                System.IO.StreamWriter rArquivo = new StreamWriter(CaminhoArquivo(url, arquivo));
-                rArquivo.WriteLine(gerado.OuterXml);
-                rArquivo.Close();
+                using (System.IO.StreamWriter rArquivo = new StreamWriter(CaminhoArquivo(url, arquivo)))
+                {
+                    rArquivo.WriteLine(gerado.OuterXml);
+                }
 
                 resposta = "<EnviarLoteRpsResposta>" +
                             "<ListaMensagemRetorno>" +
@@ -906,11 +907,12 @@ namespace plugins
                 {
                     arquivo += ".xml";
                 }
-                System.IO.StreamWriter rArquivo = new StreamWriter(CaminhoArquivo(url, arquivo));
-                rArquivo.WriteLine(gerado.OuterXml);
-                rArquivo.Close();
+                using (System.IO.StreamWriter rArquivo = new StreamWriter(CaminhoArquivo(url, arquivo)))
+                {
+                    rArquivo.WriteLine(gerado.OuterXml);
+                }
 
-                resposta = "<EnviarLoteRpsresposta>" +
+                resposta = "<EnviarLoteRpsResposta>" +
                             "<ListaMensagemRetorno>" +
                             "<MensagemRetorno>" +
                             "<Codigo>00</Codigo>" +
@@ -919,7 +921,7 @@ namespace plugins
                             arquivo + " gerado com sucesso</Mensagem>" +
                             "</MensagemRetorno>" +
                             "</ListaMensagemRetorno>" +
-                            "</EnviarLoteRpsresposta>";
+                            "</EnviarLoteRpsResposta>";
             }
         }
 
@@ -987,7 +989,7 @@ namespace plugins
                     conv.notas[i].tomador.clComplemento = verificaCampo(tomador.Endereco.Complemento);
                     conv.notas[i].tomador.clBairro = verificaCampo(tomador.Endereco.Bairro);
                     conv.notas[i].tomador.clCep = verificaCampo(EditaCep(tomador.Endereco.Cep));
-                    conv.notas[i].tomador.clTelefone = verificaCampo(tomador.Contato != null ? EditaTelefone(tomador.Contato.Telefone) : null);
+                    conv.notas[i].tomador.clTelefone = verificaCampo(tomador.Contato != null && tomador.Contato.Telefone != null ? EditaTelefone(tomador.Contato.Telefone) : null);
                     conv.notas[i].tomador.clCelular = " ";
                     if (envio.ComplementoRps != null && envio.ComplementoRps.Length > i)
                     {
@@ -1035,7 +1037,7 @@ namespace plugins
                 else
                 {
                     conv.notas[i].clIncidencia = "0";
-                    conv.notas[i].clMunicipio = envio.ComplementoRps[i].NomeMunicipioTomador;
+                    conv.notas[i].clMunicipio = (envio.ComplementoRps != null && envio.ComplementoRps.Length > i) ? envio.ComplementoRps[i].NomeMunicipioTomador : null;
                     conv.notas[i].clUf = conv.notas[i].tomador.clUf;
                 }
 
@@ -1050,7 +1052,7 @@ namespace plugins
                 conv.notas[i].clValorTotal = Convert.ToDecimal(valorTotal.ToString("N2"));
                 conv.notas[i].clStatus = (rps.Status == 1 ? "1" : "0");
 
-                int ctdServicos = quantidadeServicos(envio, envio.ComplementoRps[i].IdentificacaoRps.Numero);
+                int ctdServicos = quantidadeServicos(envio, rps.IdentificacaoRps.Numero);
                 Log.WriteLine("Numero de Servicos: " + ctdServicos);
                 int quantidade = ctdServicos;
                 if (ctdServicos > 0)
@@ -1060,8 +1062,8 @@ namespace plugins
                     int item_num = 1;
                     for (int p = 0; p < envio.ComplementoServicos.Length; p++)
                     {
-                        if ((envio.ComplementoServicos[p].IdentificacaoRps.Numero.Equals(envio.ComplementoRps[i].IdentificacaoRps.Numero)) &&
-                            (envio.ComplementoServicos[p].IdentificacaoRps.Serie.Equals(envio.ComplementoRps[i].IdentificacaoRps.Serie)) &&
+                        if ((envio.ComplementoServicos[p].IdentificacaoRps.Numero.Equals(rps.IdentificacaoRps.Numero)) &&
+                            (envio.ComplementoServicos[p].IdentificacaoRps.Serie.Equals(rps.IdentificacaoRps.Serie)) &&
                             (envio.ComplementoServicos[p].SeqServico == item_num.ToString()))
                         {
                             loteNotaServico sconv = new loteNotaServico();
@@ -1069,7 +1071,7 @@ namespace plugins
                             sconv.clValor = envio.ComplementoServicos[p].Servico.Valores.ValorServicos;
                             sconv.clValor = Convert.ToDecimal(sconv.clValor.ToString("N2"));
                             sconv.clDescricao = envio.ComplementoServicos[p].Servico.Discriminacao;
-                            if (quantidade == item_num)
+                            if (quantidade == item_num && envio.ComplementoRps != null && envio.ComplementoRps.Length > i)
                                 sconv.clDescricao = sconv.clDescricao + "|" + envio.ComplementoRps[i].Observacao;
                             conv.notas[i].servicos[ctdServicos] = sconv;
                             item_num++;

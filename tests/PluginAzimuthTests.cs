@@ -68,6 +68,26 @@ namespace tests
         }
 
         [Fact]
+        public void EnviarLoteRps_sem_telefone_e_sem_complemento_das_rps_grava_o_lote()
+        {
+            string pasta = NovaPasta();
+            BeltaroEnviarLoteRpsEnvio envio = LeEnvio();
+            string resposta = "";
+            envio.ComplementoRps = null;
+            envio.EnviarLoteRpsEnvio.LoteRps.ListaRps[1].InfDeclaracaoPrestacaoServico.Tomador.Contato.Telefone = null;
+            envio.EnviarLoteRpsEnvio.LoteRps.ListaRps[1].InfDeclaracaoPrestacaoServico.Tomador.Contato.Email = "maria@exemplo.com.br";
+            this.plugin.BeltaroEnviarLoteRps(envio, pasta, null, ref resposta);
+
+            Assert.Contains("<Codigo>00</Codigo>", resposta);
+            XElement[] notas = XDocument.Load(Path.Combine(pasta, "lote_azimuth.xml")).Root.Element("notas").Elements("nota").ToArray();
+            Assert.Equal(new[] { "Consultoria", "Suporte" },
+                notas[0].Element("servicos").Elements("servico").Select(s => (string)s.Element("clDescricao")));
+            Assert.Equal("", (string)notas[1].Element("tomador").Element("clTelefone"));
+            Assert.Equal("maria@exemplo.com.br", (string)notas[1].Element("tomador").Element("clEmail"));
+            Assert.Equal("Treinamento", (string)notas[1].Element("servicos").Element("servico").Element("clDescricao"));
+        }
+
+        [Fact]
         public void EnviarLoteRps_sem_nome_valido_nao_grava()
         {
             string pasta = NovaPasta();
@@ -92,7 +112,7 @@ namespace tests
             this.plugin.BeltaroEnviarLoteRps(LeEnvio(), pasta, null, ref resposta);
             this.plugin.BeltaroEnviarLoteRpsSincrono(LeEnvio(), sincrona, null, 3, 1000, ref resposta);
 
-            Assert.Contains("<EnviarLoteRpsresposta>", resposta);
+            Assert.Contains("<EnviarLoteRpsResposta>", resposta);
             Assert.Contains("<Codigo>00</Codigo>", resposta);
             Assert.Equal(File.ReadAllText(Path.Combine(pasta, "lote_azimuth.xml")),
                 File.ReadAllText(Path.Combine(sincrona, "lote_azimuth.xml")));
