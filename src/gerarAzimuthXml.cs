@@ -701,7 +701,7 @@ namespace plugins
     {        
         const string VERSAO = "v1.0.1 03/09/2014";        
         const string NAMESPACE = "";
-        public decimal zeros = new decimal(0);
+        public decimal zeros = 0m;
 
         public void RetornaURLs(ref string producao, ref string homologacao)
         {
@@ -743,7 +743,7 @@ namespace plugins
 			    return "(" + buf.Substring(0, 2) + ") " + buf.Substring(2, 4) + "-" + buf.Substring(6, 4);
 		    }
 		    d = buf.Substring(0, 3);
-		    if ((d.Substring(0, 1).Equals("0")))
+		    if (d.Substring(0, 1).Equals("0"))
 		    {
 			    return "(" + d.Substring(1, 2) + ")" + buf.Substring(3, 4) + "-" + buf.Substring(7, 4);
 		    }
@@ -780,9 +780,9 @@ namespace plugins
         public static Decimal calculaAliquota(Decimal vlrBase, Decimal vlrImposto)
         {
             Decimal vlrAliquota = 0.00m;
-            if (vlrImposto > new Decimal(0))
+            if (vlrImposto > 0m)
             {
-                vlrAliquota = Convert.ToDecimal((vlrImposto * new Decimal(100) / vlrBase).ToString("N2"));
+                vlrAliquota = Convert.ToDecimal((vlrImposto * 100m / vlrBase).ToString("N2"));
 
             }
             return vlrAliquota;
@@ -812,7 +812,7 @@ namespace plugins
             System.IO.Stream sGerado = new System.IO.MemoryStream(512000);
             XmlSerializer sGeradoSer = new XmlSerializer(typeof(nfse_azimuth.lote));
             sGeradoSer.Serialize(sGerado, ogerado);
-            sGerado.Seek(0, new SeekOrigin());
+            sGerado.Seek(0, SeekOrigin.Begin);
             byte[] bGerado = new byte[sGerado.Length];
             sGerado.Read(bGerado, 0, (int)sGerado.Length);
             string sGeradoTexto = Encoding.UTF8.GetString(bGerado);
@@ -874,7 +874,7 @@ namespace plugins
             System.IO.Stream sGerado = new System.IO.MemoryStream(512000);
             XmlSerializer sGeradoSer = new XmlSerializer(typeof(nfse_azimuth.lote));
             sGeradoSer.Serialize(sGerado, ogerado);
-            sGerado.Seek(0, new SeekOrigin());
+            sGerado.Seek(0, SeekOrigin.Begin);
             byte[] bGerado = new byte[sGerado.Length];
             sGerado.Read(bGerado, 0, (int)sGerado.Length);
             string sGeradoTexto = Encoding.UTF8.GetString(bGerado);
