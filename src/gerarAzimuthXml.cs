@@ -963,13 +963,13 @@ namespace plugins
             {
                 conv.notas[i] = new loteNota();
                 tcInfRps rps = orig.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Rps;
-                tcInfDeclaracaoPrestacaoServico infDeclaracaoObj = orig.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico;
-                tcDadosServico serv = infDeclaracaoObj.Servico;
+                tcInfDeclaracaoPrestacaoServico infDeclaracao = orig.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico;
+                tcDadosServico serv = infDeclaracao.Servico;
                 conv.notas[i].clNumeroNota = int.Parse(rps.IdentificacaoRps.Numero);
                 conv.notas[i].clNumeroNotaSpecified = true;
                 conv.notas[i].clDataEmissao = rps.DataEmissao.ToString("dd/MM/yyyy");
                 conv.notas[i].clCompetencia = EditaCompetencia(envio.EnviarLoteRpsEnvio.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Competencia.ToString("dd/MM/yyyy"));
-                tcDadosTomador tomador = infDeclaracaoObj.Tomador;
+                tcDadosTomador tomador = infDeclaracao.Tomador;
                 conv.notas[i].tomador = new loteNotaTomador();
                 if (tomador.IdentificacaoTomador != null)
                 {
@@ -1003,19 +1003,19 @@ namespace plugins
                 }
                 conv.notas[i].tomador.clEmail = verificaCampo(conv.notas[i].tomador.clEmail);
                 tcValoresDeclaracaoServico v = envio.EnviarLoteRpsEnvio.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Servico.Valores;
-                Decimal vlrTriburavel = v.ValorServicos - v.DescontoIncondicionado - v.DescontoCondicionado;
+                Decimal vlrTributavel = v.ValorServicos - v.DescontoIncondicionado - v.DescontoCondicionado;
                 conv.notas[i].clValorDeducoes = Convert.ToDecimal(zeros.ToString("N2"));
                 conv.notas[i].clValorCofins = Convert.ToDecimal(v.ValorCofins.ToString("N2"));
                 conv.notas[i].clValorPis = Convert.ToDecimal(v.ValorPis.ToString("N2"));
                 conv.notas[i].clValorCsll = Convert.ToDecimal(v.ValorCsll.ToString("N2"));
                 conv.notas[i].clValorIr = Convert.ToDecimal(v.ValorIr.ToString("N2"));
                 conv.notas[i].clValorIss = Convert.ToDecimal(v.ValorIss.ToString("N2"));
-                conv.notas[i].clAliquotaIr = calculaAliquota(vlrTriburavel, v.ValorIr);
-                conv.notas[i].clAliquotaPis = calculaAliquota(vlrTriburavel, v.ValorPis);
-                conv.notas[i].clAliquotaCofins = calculaAliquota(vlrTriburavel, v.ValorCofins);
-                conv.notas[i].clAliquotaCsll = calculaAliquota(vlrTriburavel, v.ValorCsll);
-                conv.notas[i].clAliquotaInss = calculaAliquota(vlrTriburavel, v.ValorInss);
-                conv.notas[i].clAliquotaIss = calculaAliquota(vlrTriburavel, v.ValorIss);
+                conv.notas[i].clAliquotaIr = calculaAliquota(vlrTributavel, v.ValorIr);
+                conv.notas[i].clAliquotaPis = calculaAliquota(vlrTributavel, v.ValorPis);
+                conv.notas[i].clAliquotaCofins = calculaAliquota(vlrTributavel, v.ValorCofins);
+                conv.notas[i].clAliquotaCsll = calculaAliquota(vlrTributavel, v.ValorCsll);
+                conv.notas[i].clAliquotaInss = calculaAliquota(vlrTributavel, v.ValorInss);
+                conv.notas[i].clAliquotaIss = calculaAliquota(vlrTributavel, v.ValorIss);
 
                 //recolhimento do iss -- 0 = ISSQN recolhido pelo tomador(sim) 1 = ISSQN recolhido pelo Prestador(nao)
                 if (envio.EnviarLoteRpsEnvio.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Servico.IssRetido == 1)
