@@ -965,6 +965,7 @@ namespace plugins
                 tcInfRps rps = orig.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico.Rps;
                 tcInfDeclaracaoPrestacaoServico infDeclaracao = orig.LoteRps.ListaRps[i].InfDeclaracaoPrestacaoServico;
                 tcDadosServico serv = infDeclaracao.Servico;
+                ComplementoRps complementoRps = (envio.ComplementoRps != null && envio.ComplementoRps.Length > i) ? envio.ComplementoRps[i] : null;
                 conv.notas[i].clNumeroNota = int.Parse(rps.IdentificacaoRps.Numero);
                 conv.notas[i].clNumeroNotaSpecified = true;
                 conv.notas[i].clDataEmissao = rps.DataEmissao.ToString("dd/MM/yyyy");
@@ -991,9 +992,9 @@ namespace plugins
                     conv.notas[i].tomador.clCep = verificaCampo(EditaCep(tomador.Endereco.Cep));
                     conv.notas[i].tomador.clTelefone = verificaCampo(tomador.Contato != null && tomador.Contato.Telefone != null ? EditaTelefone(tomador.Contato.Telefone) : null);
                     conv.notas[i].tomador.clCelular = " ";
-                    if (envio.ComplementoRps != null && envio.ComplementoRps.Length > i)
+                    if (complementoRps != null)
                     {
-                        conv.notas[i].tomador.clCidade = verificaCampo(envio.ComplementoRps[i].NomeMunicipioTomador);
+                        conv.notas[i].tomador.clCidade = verificaCampo(complementoRps.NomeMunicipioTomador);
                     }
                     conv.notas[i].tomador.clUf = tomador.Endereco.Uf;
                 }
@@ -1037,7 +1038,7 @@ namespace plugins
                 else
                 {
                     conv.notas[i].clIncidencia = "0";
-                    conv.notas[i].clMunicipio = (envio.ComplementoRps != null && envio.ComplementoRps.Length > i) ? envio.ComplementoRps[i].NomeMunicipioTomador : null;
+                    conv.notas[i].clMunicipio = complementoRps != null ? complementoRps.NomeMunicipioTomador : null;
                     conv.notas[i].clUf = conv.notas[i].tomador.clUf;
                 }
 
@@ -1071,8 +1072,8 @@ namespace plugins
                             sconv.clValor = envio.ComplementoServicos[p].Servico.Valores.ValorServicos;
                             sconv.clValor = Convert.ToDecimal(sconv.clValor.ToString("N2"));
                             sconv.clDescricao = envio.ComplementoServicos[p].Servico.Discriminacao;
-                            if (quantidade == item_num && envio.ComplementoRps != null && envio.ComplementoRps.Length > i)
-                                sconv.clDescricao = sconv.clDescricao + "|" + envio.ComplementoRps[i].Observacao;
+                            if (quantidade == item_num && complementoRps != null)
+                                sconv.clDescricao = sconv.clDescricao + "|" + complementoRps.Observacao;
                             conv.notas[i].servicos[ctdServicos] = sconv;
                             item_num++;
                             ctdServicos++;
